@@ -14,8 +14,16 @@ using PaintDotNet.Effects;
 using PaintDotNet.Effects.Gpu;
 using PaintDotNet.IndirectUI;
 using PaintDotNet.PropertySystem;
+using IDeviceContext = PaintDotNet.Direct2D1.IDeviceContext;
 
 namespace CombinedAdjustmentsEffect;
+
+public class PluginSupportInfo : IPluginSupportInfo
+{
+	public string DisplayName => CombinedAdjustmentsEffectPlugin.StaticName;
+	public string Author => "ElvoZa";
+	public Version Version => new Version(6, 0);
+}
 
 [PluginSupportInfo(typeof(PluginSupportInfo), DisplayName = "Combined Adjustments")]
 [EffectCategory(EffectCategory.Adjustment)]
@@ -178,6 +186,11 @@ public class CombinedAdjustmentsEffectPlugin : PropertyBasedGpuImageEffect
 		}
 	}
 	#endregion
+
+	public CombinedAdjustmentsEffectPlugin()
+		: base(StaticName, StaticIcon, SubmenuName, EffectFlags.Configurable)
+	{
+	}
 
 	protected override void OnCustomizeConfigUIWindowProperties(PropertyCollection props)
 	{
