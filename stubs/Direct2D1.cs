@@ -20,46 +20,21 @@ namespace PaintDotNet.Direct2D1
     {
     }
 
-    public sealed class DeviceImage : IDeviceImage
+    public sealed class DeviceImage(string name) : IDeviceImage
     {
-        private readonly string name;
-
-        public DeviceImage(string name)
-        {
-            this.name = name;
-        }
-
         public override string ToString() => name;
     }
 }
 
 namespace PaintDotNet.Direct2D1.Effects
 {
-    public sealed class EffectInput
+    public sealed class EffectInput(DeviceEffect effect, int index)
     {
-        private readonly DeviceEffect effect;
-        private readonly int index;
-
-        internal EffectInput(DeviceEffect effect, int index)
-        {
-            this.effect = effect;
-            this.index = index;
-        }
-
         public void Set(IDeviceImage image, bool retain) => effect.SetInput(index, image, retain);
     }
 
-    public sealed class EffectValue<T>
+    public sealed class EffectValue<T>(Dictionary<string, object> values, string name)
     {
-        private readonly Dictionary<string, object> values;
-        private readonly string name;
-
-        internal EffectValue(Dictionary<string, object> values, string name)
-        {
-            this.values = values;
-            this.name = name;
-        }
-
         public void SetValue(T value) => values[name] = value;
     }
 
@@ -68,9 +43,9 @@ namespace PaintDotNet.Direct2D1.Effects
         private readonly List<IDeviceImage> inputs = new List<IDeviceImage>();
         private readonly Dictionary<string, object> values = new Dictionary<string, object>();
 
-        protected DeviceEffect(IDeviceContext deviceContext, int inputCount)
+        protected DeviceEffect(IDeviceContext deviceContext)
         {
-            InputCount = inputCount;
+            InputCount = 1;
         }
 
         public int InputCount
@@ -98,79 +73,44 @@ namespace PaintDotNet.Direct2D1.Effects
         }
     }
 
-    public sealed class InputSelectorEffect : DeviceEffect
+    public sealed class InputSelectorEffect(IDeviceContext deviceContext) : DeviceEffect(deviceContext)
     {
-        public InputSelectorEffect(IDeviceContext deviceContext)
-            : base(deviceContext, 1)
-        {
-        }
-
         public InputSelectorEffect Properties => this;
         public EffectValue<int> Index => Value<int>();
     }
 
-    public sealed class SepiaEffect : DeviceEffect
+    public sealed class SepiaEffect(IDeviceContext deviceContext) : DeviceEffect(deviceContext)
     {
-        public SepiaEffect(IDeviceContext deviceContext)
-            : base(deviceContext, 1)
-        {
-        }
-
         public SepiaEffect Properties => this;
     }
 
-    public sealed class GrayscaleEffect : DeviceEffect
+    public sealed class GrayscaleEffect(IDeviceContext deviceContext) : DeviceEffect(deviceContext)
     {
-        public GrayscaleEffect(IDeviceContext deviceContext)
-            : base(deviceContext, 1)
-        {
-        }
-
         public GrayscaleEffect Properties => this;
     }
 
-    public sealed class InvertEffect : DeviceEffect
+    public sealed class InvertEffect(IDeviceContext deviceContext) : DeviceEffect(deviceContext)
     {
-        public InvertEffect(IDeviceContext deviceContext)
-            : base(deviceContext, 1)
-        {
-        }
-
         public InvertEffect Properties => this;
     }
 
-    public sealed class PdnBrightnessContrastEffect : DeviceEffect
+    public sealed class PdnBrightnessContrastEffect(IDeviceContext deviceContext) : DeviceEffect(deviceContext)
     {
-        public PdnBrightnessContrastEffect(IDeviceContext deviceContext)
-            : base(deviceContext, 1)
-        {
-        }
-
         public PdnBrightnessContrastEffect Properties => this;
         public EffectValue<float> Brightness => Value<float>();
         public EffectValue<float> Contrast => Value<float>();
     }
 
-    public sealed class PdnHueSaturationLightnessEffect : DeviceEffect
+    public sealed class PdnHueSaturationLightnessEffect(IDeviceContext deviceContext) : DeviceEffect(deviceContext)
     {
-        public PdnHueSaturationLightnessEffect(IDeviceContext deviceContext)
-            : base(deviceContext, 1)
-        {
-        }
-
         public PdnHueSaturationLightnessEffect Properties => this;
         public EffectValue<float> HueAngleDelta => Value<float>();
         public EffectValue<float> SaturationFactor => Value<float>();
         public EffectValue<float> LightnessDelta => Value<float>();
     }
 
-    public sealed class TemperatureAndTintEffect : DeviceEffect
+    public sealed class TemperatureAndTintEffect(IDeviceContext deviceContext) : DeviceEffect(deviceContext)
     {
-        public TemperatureAndTintEffect(IDeviceContext deviceContext)
-            : base(deviceContext, 1)
-        {
-        }
-
         public TemperatureAndTintEffect Properties => this;
         public EffectValue<float> Temperature => Value<float>();
         public EffectValue<float> Tint => Value<float>();

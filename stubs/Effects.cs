@@ -22,14 +22,9 @@ namespace PaintDotNet.Effects
     }
 
     [AttributeUsage(AttributeTargets.Class)]
-    public sealed class EffectCategoryAttribute : Attribute
+    public sealed class EffectCategoryAttribute(EffectCategory category) : Attribute
     {
-        public EffectCategoryAttribute(EffectCategory category)
-        {
-            Category = category;
-        }
-
-        public EffectCategory Category { get; }
+        public EffectCategory Category => category;
     }
 
     public class EffectEnvironment

@@ -12,14 +12,9 @@ namespace PaintDotNet
     }
 
     [AttributeUsage(AttributeTargets.Class)]
-    public sealed class PluginSupportInfoAttribute : Attribute
+    public sealed class PluginSupportInfoAttribute(Type pluginSupportInfoProvider) : Attribute
     {
-        public PluginSupportInfoAttribute(Type pluginSupportInfoProvider)
-        {
-            PluginSupportInfoProvider = pluginSupportInfoProvider;
-        }
-
-        public Type PluginSupportInfoProvider { get; }
+        public Type PluginSupportInfoProvider => pluginSupportInfoProvider;
         public string DisplayName { get; set; }
     }
 

@@ -38,13 +38,8 @@ namespace PaintDotNet.PropertySystem
         protected virtual object Validate(object newValue) => newValue;
     }
 
-    public class Property<T> : Property
+    public class Property<T>(object name, T defaultValue) : Property(name, defaultValue)
     {
-        public Property(object name, T defaultValue)
-            : base(name, defaultValue)
-        {
-        }
-
         public new T Value
         {
             get => (T)base.Value;
@@ -54,18 +49,11 @@ namespace PaintDotNet.PropertySystem
         protected override object Validate(object newValue) => (T)newValue;
     }
 
-    public class ScalarProperty<T> : Property<T>
+    public class ScalarProperty<T>(object name, T defaultValue, T minValue, T maxValue) : Property<T>(name, defaultValue)
         where T : IComparable<T>
     {
-        public ScalarProperty(object name, T defaultValue, T minValue, T maxValue)
-            : base(name, defaultValue)
-        {
-            MinValue = minValue;
-            MaxValue = maxValue;
-        }
-
-        public T MinValue { get; }
-        public T MaxValue { get; }
+        public T MinValue => minValue;
+        public T MaxValue => maxValue;
 
         protected override object Validate(object newValue)
         {
@@ -76,39 +64,17 @@ namespace PaintDotNet.PropertySystem
         }
     }
 
-    public class Int32Property : ScalarProperty<int>
-    {
-        public Int32Property(object name, int defaultValue, int minValue, int maxValue)
-            : base(name, defaultValue, minValue, maxValue)
-        {
-        }
-    }
+    public class Int32Property(object name, int defaultValue, int minValue, int maxValue)
+        : ScalarProperty<int>(name, defaultValue, minValue, maxValue);
 
-    public class DoubleProperty : ScalarProperty<double>
-    {
-        public DoubleProperty(object name, double defaultValue, double minValue, double maxValue)
-            : base(name, defaultValue, minValue, maxValue)
-        {
-        }
-    }
+    public class DoubleProperty(object name, double defaultValue, double minValue, double maxValue)
+        : ScalarProperty<double>(name, defaultValue, minValue, maxValue);
 
-    public class BooleanProperty : Property<bool>
-    {
-        public BooleanProperty(object name, bool defaultValue)
-            : base(name, defaultValue)
-        {
-        }
-    }
+    public class BooleanProperty(object name, bool defaultValue) : Property<bool>(name, defaultValue);
 
-    public class StaticListChoiceProperty : Property<object>
+    public class StaticListChoiceProperty(object name, object[] valueChoices, object defaultValue) : Property<object>(name, defaultValue)
     {
-        public StaticListChoiceProperty(object name, object[] valueChoices, object defaultValue)
-            : base(name, defaultValue)
-        {
-            ValueChoices = valueChoices;
-        }
-
-        public object[] ValueChoices { get; }
+        public object[] ValueChoices => valueChoices;
 
         public static StaticListChoiceProperty CreateForEnum<TEnum>(object name, TEnum defaultValue, bool sortChoicesByName)
             where TEnum : struct
@@ -157,23 +123,12 @@ namespace PaintDotNet.PropertySystem
     /// Makes the target property read-only while the boolean property is true, or while it is false
     /// when inverted.
     /// </summary>
-    public sealed class ReadOnlyBoundToBooleanRule : PropertyCollectionRule
+    public sealed class ReadOnlyBoundToBooleanRule(object targetPropertyName, object booleanPropertyName, bool invert) : PropertyCollectionRule
     {
-        private readonly string targetName;
-        private readonly string booleanName;
-        private readonly bool invert;
-
-        public ReadOnlyBoundToBooleanRule(object targetPropertyName, object booleanPropertyName, bool invert)
-        {
-            targetName = targetPropertyName.ToString();
-            booleanName = booleanPropertyName.ToString();
-            this.invert = invert;
-        }
-
         public override void Bind(PropertyCollection properties)
         {
-            Property target = properties[targetName];
-            BooleanProperty source = properties.GetProperty<BooleanProperty>(booleanName);
+            Property target = properties[targetPropertyName];
+            BooleanProperty source = properties.GetProperty<BooleanProperty>(booleanPropertyName);
             void Follow() => target.ReadOnly = source.Value != invert;
             source.ValueChanged += (sender, e) => Follow();
             Follow();
