@@ -150,7 +150,8 @@ public class CombinedAdjustmentsEffectPlugin : PropertyBasedGpuImageEffect
 			btn_HelpBoxOKButton = new Button();
 			btn_HelpBoxOKButton.AutoSize = true;
 			btn_HelpBoxOKButton.Text = LoadLocalizedString("user32.dll", 800, "OK");
-			// Cancel lets both the button and the Escape key close the dialog.
+			// Cancel, with the button as the form's CancelButton, lets both the button and the Escape
+			// key close the dialog.
 			btn_HelpBoxOKButton.DialogResult = DialogResult.Cancel;
 			btn_HelpBoxOKButton.Size = new System.Drawing.Size(84, 24);
 			// The button sits 8 px from the right and 9 px from the bottom of the 564x392 client
@@ -158,6 +159,7 @@ public class CombinedAdjustmentsEffectPlugin : PropertyBasedGpuImageEffect
 			btn_HelpBoxOKButton.Location = new System.Drawing.Point(helpForm.ClientSize.Width - 92, helpForm.ClientSize.Height - 33);
 			btn_HelpBoxOKButton.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
 			helpForm.Controls.Add(btn_HelpBoxOKButton);
+			helpForm.CancelButton = btn_HelpBoxOKButton;
 
 			rtb_HelpBox = new RichTextBox();
 			// This leaves 42 px under the text for the button row. Anchoring on all four sides
