@@ -26,7 +26,6 @@ namespace PaintDotNet.IndirectUI
 
     public enum SliderControlStyle
     {
-        Default,
         Hue,
         SaturationHue,
     }
