@@ -108,7 +108,8 @@ namespace CombinedAdjustmentsExample
                     Console.WriteLine($"Not set: {string.Join("=", pair)}: {e.Message}");
                 }
             }
-            host.PrintDialog();
+            if (host.Effect.Flags.HasFlag(EffectFlags.Configurable))
+                host.PrintDialog();
             Console.WriteLine("Output: " + host.Render(new DeviceImage("Source")));
             if (args.Contains("help"))
                 host.PressHelp();

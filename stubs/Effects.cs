@@ -17,7 +17,6 @@ namespace PaintDotNet.Effects
     [Flags]
     public enum EffectFlags
     {
-        None = 0,
         Configurable = 1,
     }
 
