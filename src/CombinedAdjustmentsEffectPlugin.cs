@@ -233,16 +233,16 @@ public class CombinedAdjustmentsEffectPlugin : PropertyBasedGpuImageEffect
 		// shown. Any new adjustment needs its own rule here.
 		List<PropertyCollectionRule> propRules = new List<PropertyCollectionRule>
 			{
-				new ReadOnlyBoundToBooleanRule(PropertyNames.Brightness, PropertyNames.Preview, invert: false),
-				new ReadOnlyBoundToBooleanRule(PropertyNames.Contrast, PropertyNames.Preview, invert: false),
-				new ReadOnlyBoundToBooleanRule(PropertyNames.Hue, PropertyNames.Preview, invert: false),
-				new ReadOnlyBoundToBooleanRule(PropertyNames.Saturation, PropertyNames.Preview, invert: false),
-				new ReadOnlyBoundToBooleanRule(PropertyNames.Lightness, PropertyNames.Preview, invert: false),
-				new ReadOnlyBoundToBooleanRule(PropertyNames.Temperature, PropertyNames.Preview, invert: false),
-				new ReadOnlyBoundToBooleanRule(PropertyNames.Tint, PropertyNames.Preview, invert: false),
+				new ReadOnlyBoundToBooleanRule(PropertyNames.Brightness, PropertyNames.Preview, invert: true),
+				new ReadOnlyBoundToBooleanRule(PropertyNames.Contrast, PropertyNames.Preview, invert: true),
+				new ReadOnlyBoundToBooleanRule(PropertyNames.Hue, PropertyNames.Preview, invert: true),
+				new ReadOnlyBoundToBooleanRule(PropertyNames.Saturation, PropertyNames.Preview, invert: true),
+				new ReadOnlyBoundToBooleanRule(PropertyNames.Lightness, PropertyNames.Preview, invert: true),
+				new ReadOnlyBoundToBooleanRule(PropertyNames.Temperature, PropertyNames.Preview, invert: true),
+				new ReadOnlyBoundToBooleanRule(PropertyNames.Tint, PropertyNames.Preview, invert: true),
 
-				new ReadOnlyBoundToBooleanRule(PropertyNames.Conversion, PropertyNames.Preview, invert: false),
-				new ReadOnlyBoundToBooleanRule(PropertyNames.Invert, PropertyNames.Preview, invert: false),
+				new ReadOnlyBoundToBooleanRule(PropertyNames.Conversion, PropertyNames.Preview, invert: true),
+				new ReadOnlyBoundToBooleanRule(PropertyNames.Invert, PropertyNames.Preview, invert: true),
 			};
 		return new PropertyCollection(props, propRules);
 	}

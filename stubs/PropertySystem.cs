@@ -120,7 +120,7 @@ namespace PaintDotNet.PropertySystem
     }
 
     /// <summary>
-    /// Makes the target property read-only while the boolean property is true, or while it is false
+    /// Makes the target property read-only while the boolean property is false, or while it is true
     /// when inverted.
     /// </summary>
     public sealed class ReadOnlyBoundToBooleanRule(object targetPropertyName, object booleanPropertyName, bool invert) : PropertyCollectionRule
@@ -129,7 +129,7 @@ namespace PaintDotNet.PropertySystem
         {
             Property target = properties[targetPropertyName];
             BooleanProperty source = properties.GetProperty<BooleanProperty>(booleanPropertyName);
-            void Follow() => target.ReadOnly = source.Value != invert;
+            void Follow() => target.ReadOnly = source.Value == invert;
             source.ValueChanged += (sender, e) => Follow();
             Follow();
         }
