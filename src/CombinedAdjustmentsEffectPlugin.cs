@@ -314,7 +314,7 @@ public class CombinedAdjustmentsEffectPlugin : PropertyBasedGpuImageEffect
 		int lightness = Token.GetProperty<Int32Property>(PropertyNames.Lightness).Value;
 		float temperature = (float)Token.GetProperty<DoubleProperty>(PropertyNames.Temperature).Value;
 		float tint = (float)Token.GetProperty<DoubleProperty>(PropertyNames.Tint).Value;
-		int conversion = (int)Token.GetProperty<StaticListChoiceProperty>(PropertyNames.Conversion).Value;
+		ConversionOptions conversion = (ConversionOptions)Token.GetProperty<StaticListChoiceProperty>(PropertyNames.Conversion).Value;
 		bool invert = Token.GetProperty<BooleanProperty>(PropertyNames.Invert).Value;
 		bool preview = Token.GetProperty<BooleanProperty>(PropertyNames.Preview).Value;
 
@@ -328,17 +328,14 @@ public class CombinedAdjustmentsEffectPlugin : PropertyBasedGpuImageEffect
 		var selector = new InputSelectorEffect(deviceContext) { InputCount = 2 };
 		selector.SetInput(0, Environment.SourceImage, true);
 
-		// The values 1 and 2 are the positions of Option2Sepia and Option3BW in ConversionOptions.
-		// Reordering that enum changes which filter is applied.
-		if (conversion == 1)
+		if (conversion == ConversionOptions.Option2Sepia)
 		{
 			var sepiaEffect = new SepiaEffect(deviceContext);
 			sepiaEffect.Properties.Input.Set(Environment.SourceImage, true);
 			selector.SetInput(1, sepiaEffect, true);
 			selector.Properties.Index.SetValue(1);
 		}
-		else
-			if (conversion == 2)
+		else if (conversion == ConversionOptions.Option3BW)
 		{
 			var grayscaleEffect = new GrayscaleEffect(deviceContext);
 			grayscaleEffect.Properties.Input.Set(Environment.SourceImage, true);
