@@ -120,10 +120,10 @@ public class CombinedAdjustmentsEffectPlugin : PropertyBasedGpuImageEffect
 	private void OnWindowHelpButtonClicked(IWin32Window owner, string helpContent)
 	{
 		Assembly assembly = Assembly.GetExecutingAssembly();
-		string rtfResource = helpContent; string rtfString = "";
+		string rtfString = "";
 		// A wrong resource name makes GetManifestResourceStream return null, and the reader then
 		// throws.
-		using (Stream stream = assembly.GetManifestResourceStream(rtfResource))
+		using (Stream stream = assembly.GetManifestResourceStream(helpContent))
 			using (StreamReader reader = new StreamReader(stream))
 			{
 				rtfString = reader.ReadToEnd();
