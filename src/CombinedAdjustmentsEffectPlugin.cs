@@ -282,7 +282,7 @@ public class CombinedAdjustmentsEffectPlugin : PropertyBasedGpuImageEffect
 		configUI.SetPropertyControlValue(PropertyNames.Lightness, ControlInfoPropertyNames.ControlColors, new ColorBgra[] { ColorBgra.Black, ColorBgra.White });
 		configUI.SetPropertyControlValue(PropertyNames.Temperature, ControlInfoPropertyNames.DisplayName, "Temperature / Tint");
 		configUI.SetPropertyControlValue(PropertyNames.Temperature, ControlInfoPropertyNames.ShowResetButton, false);
-		configUI.SetPropertyControlValue(PropertyNames.Temperature, ControlInfoPropertyNames.ControlColors, new ColorBgra[] { ColorBgra.FromUInt32(10009343u), ColorBgra.White, ColorBgra.FromUInt32(16746766u) });
+		configUI.SetPropertyControlValue(PropertyNames.Temperature, ControlInfoPropertyNames.ControlColors, new ColorBgra[] { ColorBgra.FromUInt32(0x98BAFFu), ColorBgra.White, ColorBgra.FromUInt32(0xFF890Eu) });
 
 		configUI.SetPropertyControlValue(PropertyNames.Tint, ControlInfoPropertyNames.DisplayName, "");
 		configUI.SetPropertyControlValue(PropertyNames.Tint, ControlInfoPropertyNames.ControlColors, new ColorBgra[] { ColorBgra.Magenta, ColorBgra.White, ColorBgra.Green });
